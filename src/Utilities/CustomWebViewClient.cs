@@ -35,6 +35,11 @@ namespace ClientAndroid.Utilities
             handler.Cancel();
         }
 
+        public override bool ShouldOverrideUrlLoading(WebView view, string url)
+        {
+            return ShouldOverrideUrlLoading(view, new WebResourceRequestShim(url));
+        }
+
         public override bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request)
         {
             var url = request?.Url?.ToString() ?? string.Empty;
