@@ -1,13 +1,15 @@
-// A plain stand-in for Android (Mono.Android), not Android itself; Device is the phone's state.
+// A plain stand-in for Android (Mono.Android), not Android itself. Device: the phone's state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
+using System.Reflection;
+using System.Text.Json.Nodes;
 using Android.Content;
 using Android.Graphics;
 using Android.Net.Http;
 using Android.OS;
 using Android.Views;
+using Java.Interop;
 
 namespace Android
 {
@@ -15,20 +17,17 @@ namespace Android
     {
         public static bool Online;
         public static HashSet<string> Apps;
-        public static readonly List<string> Shown = new();
 
         static Device() => Reset();
 
         public static void Reset()
         {
             Online = true;
-            Apps = new HashSet<string> { "tel", "geo" };
-            Shown.Clear();
+            Apps = new() { "tel", "geo" };
         }
 
         public static int Show(string line)
         {
-            Shown.Add(line);
             Console.WriteLine(line);
             return line.Length;
         }
@@ -39,17 +38,17 @@ namespace Android.App
 {
     public class ActivityAttribute : Attribute
     {
-        public string Label { get; set; }
-        public bool MainLauncher { get; set; }
+        public string Label;
+        public bool MainLauncher;
     }
 
     public class Activity : Context
     {
-        public Window Window { get; } = new Window();
+        public Window Window { get; } = new();
         public View ContentView { get; private set; }
         public bool IsFinishing { get; private set; }
 
-        public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+        public void PerformCreate() => OnCreate(null);
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         public bool RequestWindowFeature(WindowFeatures featureId) => true;
         public void SetContentView(View view) => ContentView = view;
@@ -83,34 +82,25 @@ namespace Android.Content
 
     public class Intent(string action, Net.Uri uri = null)
     {
-        public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionChooser = "android.intent.action.CHOOSER";
-        public const string ExtraText = "android.intent.extra.TEXT";
-        public const string ExtraIntent = "android.intent.extra.INTENT";
-        public const string ExtraTitle = "android.intent.extra.TITLE";
-        readonly Dictionary<string, object> extras = new();
+        public const string ActionDial = "android.intent.action.DIAL", ActionView = "android.intent.action.VIEW",
+            ActionSend = "android.intent.action.SEND", ExtraText = "android.intent.extra.TEXT";
+        string details = "";
 
         public Net.Uri Data => uri;
-        public string Type { get; private set; }
 
-        public Intent SetType(string type)
+        public Intent SetType(string type) => Add(" typ=" + type);
+        public Intent PutExtra(string name, object value) => Add($" {name}={value}");
+
+        public static Intent CreateChooser(Intent target, string title) =>
+            new Intent("android.intent.action.CHOOSER").PutExtra("android.intent.extra.INTENT", target).PutExtra("android.intent.extra.TITLE", title);
+
+        public override string ToString() => $"Intent {{ act={action}{(uri == null ? "" : " dat=" + uri)}{details} }}";
+
+        Intent Add(string detail)
         {
-            Type = type;
+            details += detail;
             return this;
         }
-
-        public Intent PutExtra(string name, object value)
-        {
-            extras[name] = value;
-            return this;
-        }
-
-        public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);
-
-        public override string ToString() => $"Intent {{ act={action}" + (uri == null ? "" : $" dat={uri}")
-            + (Type == null ? "" : $" typ={Type}") + string.Concat(extras.Select(e => $" {e.Key}={e.Value}")) + " }";
     }
 }
 
@@ -157,7 +147,7 @@ namespace Android.OS
 
     public class Looper
     {
-        public static Looper MainLooper { get; } = new Looper();
+        public static Looper MainLooper { get; } = new();
     }
 
     public class Handler
@@ -201,7 +191,6 @@ namespace Android.Views
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
     }
 
-    [Flags]
     public enum WindowManagerFlags { Fullscreen = 1024 }
 
     public enum WindowFeatures { NoTitle = 1 }
@@ -240,22 +229,17 @@ namespace Android.Webkit
 
     public class WebSettings
     {
-        public bool JavaScriptEnabled { get; set; }
-        public bool DomStorageEnabled { get; set; }
-        public bool DatabaseEnabled { get; set; }
-        public bool AllowFileAccess { get; set; }
-        public bool AllowContentAccess { get; set; }
-        public bool UseWideViewPort { get; set; }
-        public bool LoadWithOverviewMode { get; set; }
-        public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android 14; wv) Mobile Safari/537.36";
-        public MixedContentHandling MixedContentMode { get; set; }
+        public bool JavaScriptEnabled, DomStorageEnabled, DatabaseEnabled, AllowFileAccess, AllowContentAccess;
+        public bool UseWideViewPort, LoadWithOverviewMode;
+        public string UserAgentString = "Mozilla/5.0 (Linux; Android)";
+        public MixedContentHandling MixedContentMode;
 
         public void SetSupportZoom(bool support) { }
     }
 
     public class CookieManager
     {
-        public static CookieManager Instance { get; } = new CookieManager();
+        public static CookieManager Instance { get; } = new();
 
         public void SetAcceptCookie(bool accept) { }
         public void SetAcceptThirdPartyCookies(WebView webview, bool accept) { }
@@ -293,7 +277,7 @@ namespace Android.Webkit
         public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
         public virtual void OnPageFinished(WebView view, string url) { }
         public virtual void OnReceivedError(WebView view, IWebResourceRequest request, WebResourceError error) { }
-        public virtual void OnReceivedSslError(WebView view, SslErrorHandler handler, SslError error) => handler.Cancel();
+        public virtual void OnReceivedSslError(WebView view, SslErrorHandler handler, SslError error) { }
         public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) => false;
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
     }
@@ -310,7 +294,7 @@ namespace Android.Webkit
     {
         readonly List<string> history = new();
 
-        public WebSettings Settings { get; } = new WebSettings();
+        public WebSettings Settings { get; } = new();
         public WebViewClient WebViewClient { get; private set; }
         public WebChromeClient WebChromeClient { get; private set; }
         public Dictionary<string, Java.Lang.Object> JavascriptInterfaces { get; } = new();
@@ -335,11 +319,18 @@ namespace Android.Webkit
             Open(Url);
         }
 
-        // A tapped link, as Android before 7.0 follows it.
+        // As Android before 7.0 follows a tapped link.
         public void Tap(string url)
         {
             if (WebViewClient?.ShouldOverrideUrlLoading(this, url) != true)
                 LoadUrl(url);
+        }
+
+        public void CallJavascript(string interfaceName, string method, string argument)
+        {
+            var bridge = JavascriptInterfaces[interfaceName];
+            bridge.GetType().GetMethods().First(m => m.GetCustomAttribute<ExportAttribute>()?.Name == method
+                && m.IsDefined(typeof(JavascriptInterfaceAttribute))).Invoke(bridge, new[] { argument });
         }
 
         void Open(string url)
@@ -357,22 +348,21 @@ namespace Org.Json
 
     public class JSONObject(string json)
     {
-        readonly Dictionary<string, JsonElement> values = Parse(json);
+        readonly JsonObject values = Parse(json);
 
-        static Dictionary<string, JsonElement> Parse(string json)
+        static JsonObject Parse(string json)
         {
             try
             {
-                return JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(json);
+                return JsonNode.Parse(json).AsObject();
             }
-            catch (JsonException ex)
+            catch (Exception ex)
             {
                 throw new JSONException(ex.Message);
             }
         }
 
-        public string OptString(string name) => !values.TryGetValue(name, out var value) ? ""
-            : value.ValueKind == JsonValueKind.String ? value.GetString() : value.GetRawText();
+        public string OptString(string name) => values[name]?.ToString() ?? "";
     }
 }
 

@@ -1,6 +1,5 @@
 // The start: launches MainActivity, then taps each typed link, or presses `back`.
 using System;
-using Android.App;
 using Android.Widget;
 using Android.Webkit;
 
@@ -11,12 +10,11 @@ namespace ClientAndroid.Stubs
         public static void Main()
         {
             var activity = Start();
-            string line;
-            while (!activity.IsFinishing && (line = Console.ReadLine()?.Trim()) != null)
+            for (string line; !activity.IsFinishing && (line = Console.ReadLine()) != null;)
             {
                 if (line == "back")
                     activity.OnBackPressed();
-                else if (line != "")
+                else
                     PageOf(activity).Tap(line);
             }
         }
@@ -24,10 +22,10 @@ namespace ClientAndroid.Stubs
         public static MainActivity Start()
         {
             var activity = new MainActivity();
-            activity.PerformCreate(null);
+            activity.PerformCreate();
             return activity;
         }
 
-        public static WebView PageOf(Activity activity) => ((LinearLayout)activity.ContentView).GetChildAt(0) as WebView;
+        public static WebView PageOf(MainActivity activity) => ((LinearLayout)activity.ContentView).GetChildAt(0) as WebView;
     }
 }
