@@ -346,15 +346,15 @@ namespace Org.Json
 {
     public class JSONException(string message) : Exception(message) { }
 
-    public class JSONObject(string json)
+    public class JSONObject
     {
-        readonly JsonObject values = Parse(json);
+        readonly JsonObject values;
 
-        static JsonObject Parse(string json)
+        public JSONObject(string json)
         {
             try
             {
-                return JsonNode.Parse(json).AsObject();
+                values = JsonNode.Parse(json).AsObject();
             }
             catch (Exception ex)
             {

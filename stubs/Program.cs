@@ -1,7 +1,7 @@
 // The start: launches MainActivity, then taps each typed link, or presses `back`.
 using System;
-using Android.Widget;
 using Android.Webkit;
+using Android.Widget;
 
 namespace ClientAndroid.Stubs
 {
