@@ -164,7 +164,6 @@ namespace Android.OS
 
 namespace Android.Runtime
 {
-    public interface IJavaObject { }
 }
 
 namespace Android.Util
@@ -376,5 +375,5 @@ namespace Java.Interop
 
 namespace Java.Lang
 {
-    public class Object : Android.Runtime.IJavaObject { }
+    public class Object { }
 }

@@ -56,7 +56,7 @@ namespace ClientAndroid.Tests
             page.Tap("tel:1");
             Assert.Equal(Site, page.Url);
             page.Tap("waze://?ll=35.7,51.4");
-            Assert.StartsWith("https://www.google.com/maps/search/", page.Url);
+            Assert.EndsWith("/maps/search/?api=1&query=35.7,51.4", page.Url);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using Android.Util;
 using Android.Views;
 using Android.Webkit;
 using System;
+using System.Text.RegularExpressions;
 
 namespace ClientAndroid.Utilities
 {
@@ -73,7 +74,7 @@ namespace ClientAndroid.Utilities
                 catch (ActivityNotFoundException)
                 {
                     // No app for this scheme: fallback to web maps
-                    view.LoadUrl("https://www.google.com/maps/search/?api=1&query=35.6892,51.3890");
+                    view.LoadUrl("https://www.google.com/maps/search/?api=1&query=" + Regex.Match(url, @"(?<=[?&](?:q|ll)=)[^&]+|(?<=^geo:)[^?]+$").Value);
                 }
                 return true;
             }
