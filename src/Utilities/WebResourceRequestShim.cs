@@ -13,7 +13,7 @@ namespace ClientAndroid.Utilities
 
         public WebResourceRequestShim(string url) => _url = url;
 
-        public global::Android.Net.Uri Url => global::Android.Net.Uri.Parse(_url);
+        public Android.Net.Uri Url => Android.Net.Uri.Parse(_url);
 
         public bool HasGesture => false;
 
