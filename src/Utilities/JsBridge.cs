@@ -1,6 +1,6 @@
 using System;
 using Android.Content;
-using Android.OS; // ✅ Required for Handler & Looper
+using Android.OS; // Required for Handler & Looper
 using Android.Util;
 using Android.Webkit;
 using Org.Json;
@@ -42,7 +42,7 @@ namespace ClientAndroid.Utilities
             }
             catch (JSONException ex)
             {
-                Android.Util.Log.Error("JsBridge", "Failed to parse share data: " + ex.Message);
+                Log.Error("JsBridge", "Failed to parse share data: " + ex.Message);
             }
         }
     }
